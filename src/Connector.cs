@@ -53,7 +53,6 @@ namespace CKFinder.Connector
 		public static Config Current = new Config();
 		public string BaseDir = "userfiles";
 		public AccessControlRules AccessControl = AccessControlRules.FileView;
-		public ResourceType ResourceType = new ResourceType();
 
 		public bool CheckIsHiddenFile(string fileName)
 		{
@@ -64,7 +63,7 @@ namespace CKFinder.Connector
 	public class Folder
 	{
 		public string ServerPath;
-		public ResourceType ResourceTypeInfo = Config.Current.ResourceType;
+		public ResourceType ResourceTypeInfo = new ResourceType();
 
 		public bool CheckAcl(AccessControlRules rule)
 		{
